@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using BucketDefinitions;
+
+/// <summary>
+/// Registers UA analytics counters and event timestamps; cloud backup is disabled, so these stay on
+/// the device.
+/// </summary>
+public class BucketAnalyticsUAEvents : BucketBase
+{
+    const string BUCKET_KEY = "ANALYTICS_UA_EVENTS_PROMOTION";
+
+    public const string ANALYTICS_UA_EVENTS_TIMESTAMPS = "analytics_UA_events_timeStamps";
+
+    public BucketAnalyticsUAEvents() : base()
+    {
+    }
+
+    public override string GetBucketKey()
+    {
+        return BUCKET_KEY;
+    }
+
+    public override bool GetAllowsCloudSave()
+    {
+        return false;
+    }
+
+    public override void AddKeys(Dictionary<string, BucketBase> keyBucketDict)
+    {
+        base.AddKeys(keyBucketDict);
+
+        // Dictionary.Add throws on a duplicate key, so each key string must be unique across every
+        // bucket sharing this dictionary.
+        keyBucketDict.Add(ANALYTICS_UA_EVENTS_TIMESTAMPS, this);
+        keyBucketDict.Add("_Y_SessionsIn_X_Milliseconds", this);
+        keyBucketDict.Add("_Y_TimeSpentIn_X_Milliseconds", this);
+        keyBucketDict.Add("_Y_AdsWatchedIn_X_Milliseconds", this);
+        keyBucketDict.Add("_Y_InterAdsWatchedIn_X_Milliseconds", this);
+        keyBucketDict.Add("_Y_RewardAdsWatchedIn_X_Milliseconds", this);
+        keyBucketDict.Add("_Y_AdsClickedIn_X_Milliseconds", this);
+    }
+}
