@@ -7,13 +7,8 @@ using System.Collections.Generic;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
-using EvrarioServer.Exceptions;
 using Core.Events;
 using EvrarioServer;
-using EvrarioMessages;
-using EvrarioMessages.DTOs;
-using Evrario.Chucks;
-using Core.Animation;
 using Core.Analytics;
 
 /// <summary>

@@ -2,6 +2,7 @@ using System;
 using UI;
 using Core.Audio;
 using Core.Events;
+using UnityEngine;
 
 namespace Core.Utils
 {
@@ -27,6 +28,25 @@ namespace Core.Utils
 		public static void LogPendingPopup()
 		{
 			s_popupPending = true;
+		}
+
+		/// <summary>
+		/// Opens the popup prefab at that Resources path; the callback is the popup's to call.
+		/// </summary>
+		public static T ShowPopup<T>(string prefab, Action<int> callback) where T : PopupBase
+		{
+			T popup = Instantiate(Resources.Load<GameObject>(prefab)).GetComponent<T>();
+			popup.m_callback = callback;
+			s_popupsActive++;
+			s_popupPending = false;
+			GeneralEvents.SystemBackPressed += popup.OnBackPressed;
+
+			UIAnimator uiAnimator = popup.GetComponent<UIAnimator>();
+			if (null != uiAnimator)
+			{
+				uiAnimator.PlayAnimation(ANIM_INTRO);
+			}
+			return popup;
 		}
 
 		public static bool IsTherePopupActive()

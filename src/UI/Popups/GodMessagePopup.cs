@@ -5,9 +5,6 @@ using UI.Popups;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using Evrario.Chucks;
-using Game.UI;
 
 namespace UI.Popups
 {
