@@ -73,7 +73,8 @@ public class MissionTests : GameTest
 
         // A run away from the menu completes the quest.
         menu.SetActive(false);
-        QuestSystem.Instance.GetActiveQuest(0).GetSubQuest(0).GetFirstObjectiveOfType<ObjectiveTargetValue>().AccumulateValue = 25;
+        ObjectiveTargetValue objective = QuestSystem.Instance.GetActiveQuest(0).GetSubQuest(0).GetFirstObjectiveOfType<ObjectiveTargetValue>();
+        objective.AccumulateValue = 25;
         menu.SetActive(true);
         MissionEvents.MissionRewarded -= onRewarded;
 
@@ -83,6 +84,7 @@ public class MissionTests : GameTest
         Frames();
         Assert.Equal("消灭50个敌人", Shown("Desc"));
         Assert.Equal(3, SaveDataManager.GetInt("current_quest_index", 0));
+        Assert.Equal(0, objective.AccumulateValue);
     }
 
     [Fact]
