@@ -64,7 +64,11 @@ public class MissionHandler : BaseBehaviour
 
     private void QuestSystemInitialized()
     {
-        Init();
+        // While disabled, OnEnable does the setup.
+        if (isActiveAndEnabled)
+        {
+            Init();
+        }
     }
 
     private void Init()
@@ -182,6 +186,12 @@ public class MissionHandler : BaseBehaviour
 
         newQuest.IsNew = true;
         m_currentQuest = newQuest;
+
+        // Disabled, there is no widget: OnEnable builds one for the new quest.
+        if (null == m_widget)
+        {
+            return;
+        }
 
         // With m_waitForOutro the new widget is created only after the old outro ends; otherwise
         // both play at the same time.

@@ -211,9 +211,11 @@ public class MissionWidget : BaseBehaviour
         if (Application.internetReachability>0)
         {
             Debug.Log("视频按钮PressedSwapButton" + transform.name);
-          AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-          AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-          unityActivity.Call("showVideo", transform.name);
+            using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                unityActivity.Call("showVideo", transform.name);
+            }
         }
         else
         {

@@ -6,8 +6,10 @@ using System.Linq;
 using UnityEngine;
 
 // The activity's showVideo plays no video and reports it watched to the named GameObject.
-public class AndroidJavaObject
+public class AndroidJavaObject : System.IDisposable
 {
+    public void Dispose() { }
+
     public T GetStatic<T>(string fieldName) where T : AndroidJavaObject, new() { return new T(); }
 
     public void Call(string methodName, params object[] args)

@@ -26,7 +26,7 @@ public abstract class GameTest : IDisposable
     {
         foreach (MonoBehaviour behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         {
-            UnityEngine.Object.Destroy(behaviour.gameObject);
+            UnityEngine.Object.DestroyImmediate(behaviour.gameObject);
         }
     }
 

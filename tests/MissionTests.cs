@@ -85,6 +85,27 @@ public class MissionTests : GameTest
         Assert.Equal("消灭50个敌人", Shown("Desc"));
         Assert.Equal(3, SaveDataManager.GetInt("current_quest_index", 0));
         Assert.Equal(0, objective.AccumulateValue);
+
+        // Hidden again mid-completion, it still swaps, and one widget shows on return.
+        menu.SetActive(false);
+        QuestSystem.Instance.GetActiveQuest(0).GetSubQuest(0).GetFirstObjectiveOfType<ObjectiveTargetValue>().AccumulateValue = 50;
+        menu.SetActive(true);
+        menu.SetActive(false);
+        Frames();
+        menu.SetActive(true);
+        Assert.Equal("幸存10秒钟", Shown("Desc"));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<MissionWidget>());
+    }
+
+    [Fact]
+    public void MenuHiddenWhileQuestsStartShowsOneWidget()
+    {
+        GameObject menu = new GameObject("Menu");
+        menu.AddComponent<MissionHandler>();
+        menu.SetActive(false);
+        Frames();
+        menu.SetActive(true);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<MissionWidget>());
     }
 
     [Fact]
