@@ -39,7 +39,7 @@ public class MissionWidget : BaseBehaviour
     public static MissionWidget CreateMissionWidget(Quest quest, Transform parent)
     {
         // Needs the prefab in Resources with a MissionWidget on its root.
-        MissionWidget missionWidget = Instantiate(Resources.Load(MISSION_WIDGET_PREFAB) as GameObject, parent).GetComponent<MissionWidget>();
+        MissionWidget missionWidget = Instantiate(Resources.Load<GameObject>(MISSION_WIDGET_PREFAB), parent).GetComponent<MissionWidget>();
 		missionWidget.Init(quest);
 
         UIEvents.SendMissionWidgetCreatedEvent();
