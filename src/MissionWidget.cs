@@ -208,7 +208,7 @@ public class MissionWidget : BaseBehaviour
         AudioManager.Instance.PlayOneShot("AUDIO_SFX_CONFIRM", 2, 1.0f);
         // Any reachability other than none counts as online; the video is requested from the
         // Android activity with this object's name so the result can be sent back to it.
-        if (Application.internetReachability>0)
+        if (Application.internetReachability != NetworkReachability.NotReachable)
         {
             Debug.Log("视频按钮PressedSwapButton" + transform.name);
             using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
