@@ -84,13 +84,12 @@ public class MissionWidget : BaseBehaviour
         string questName = null == m_quest ? "no quest" : m_quest.Name;
         int reward = null == m_quest || null == m_quest.Rewards || m_quest.Rewards.Length == 0 ? 0 : m_quest.Rewards[0].Ammount;
 
-        string eventName = "mission_complete";
         List<Dispatcher.Param> param = new List<Dispatcher.Param>();
         param.Add(new Dispatcher.Param("mission_id", questId));
         param.Add(new Dispatcher.Param("name", questName));
         param.Add(new Dispatcher.Param("amount", reward));
         param.Add(new Dispatcher.Param("reward_type", "coin"));
-        Dispatcher.SendEvent(eventName, param.ToArray());
+        Dispatcher.SendEvent("mission_complete", param.ToArray());
     }
 
     public void Init(Quest quest)
