@@ -75,31 +75,31 @@ namespace UI.Popups
             {
                 if(!string.IsNullOrEmpty(data.bodyLinks[i].bodyKey))
                 {
-                    Text temp = i == 0 ? m_body : Instantiate(m_body, m_textGroup, false);
-                    temp.text = TextManager.Get(data.bodyLinks[i].bodyKey);
+                    Text body = i == 0 ? m_body : Instantiate(m_body, m_textGroup, false);
+                    body.text = TextManager.Get(data.bodyLinks[i].bodyKey);
 
                     // The original body is kept out of the list because it is reused for the
                     // revoke message after agreeing.
                     if(i != 0)
                     {
-                        m_text.Add(temp);
+                        m_text.Add(body);
                     }
                 }
 
                 if(!string.IsNullOrEmpty(data.bodyLinks[i].linkKey))
                 {
-                    Text temp = i == 0 ? m_link : Instantiate(m_link, m_textGroup, false);
-                    temp.text = TextManager.Get(data.bodyLinks[i].linkKey);
+                    Text linkText = i == 0 ? m_link : Instantiate(m_link, m_textGroup, false);
+                    linkText.text = TextManager.Get(data.bodyLinks[i].linkKey);
 
-                    Button button = temp.GetComponent<Button>();
+                    Button button = linkText.GetComponent<Button>();
                     // Copies the index so each listener opens its own entry's link rather than the
                     // loop's final value.
-                    int link = i;
-                    button.onClick.AddListener(delegate { OnLinkPressed(data.bodyLinks[link].link); });
+                    int linkIndex = i;
+                    button.onClick.AddListener(delegate { OnLinkPressed(data.bodyLinks[linkIndex].link); });
 
                     // Links are always listed, including the original one, so agreeing removes
                     // every link.
-                    m_text.Add(temp);
+                    m_text.Add(linkText);
                 }
             }
 
