@@ -19,7 +19,7 @@ public class BucketOnboardingLevelSkip : BucketBase
         
     }
 
-    public override void AddKeys(Dictionary<string, BucketDefinitions.BucketBase> keyBucketDict)
+    public override void AddKeys(Dictionary<string, BucketBase> keyBucketDict)
     {
         base.AddKeys(keyBucketDict);
         // Both keys use their constant names as stored strings.

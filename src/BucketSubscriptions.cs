@@ -21,7 +21,7 @@ public class BucketSubscriptions : BucketBase
         return BUCKET_KEY;
     }
 
-    public override void AddKeys(Dictionary<string, BucketDefinitions.BucketBase> keyBucketDict)
+    public override void AddKeys(Dictionary<string, BucketBase> keyBucketDict)
     {
         base.AddKeys(keyBucketDict);
         

@@ -218,7 +218,7 @@ public class MissionWidget : BaseBehaviour
         }
         else
         {
-            Core.Utils.PopupBase.ShowPopup<PopupNoConnection>("Prefabs/PopUps/PopUpNoConnection", null);
+            PopupBase.ShowPopup<PopupNoConnection>("Prefabs/PopUps/PopUpNoConnection", null);
         }
     }
 
