@@ -105,7 +105,7 @@ namespace UI.Popups
 
             GameSettings gameSettings = MonoSingleton<GameSettingsManager>.Instance.GetGameSettings();
             // "No thanks" and the footer appear only when settings allow refusing consent.
-            m_noThanks.gameObject.SetActive(gameSettings.gdpr.allowNoConsent);
+            m_noThanks.SetActive(gameSettings.gdpr.allowNoConsent);
             m_footer.gameObject.SetActive(gameSettings.gdpr.allowNoConsent);
 
             Dispatcher.SendEvent("gdpr_popup_shown", "no_consent_allowed", gameSettings.gdpr.allowNoConsent);
